@@ -78,13 +78,15 @@ namespace UnityEngine {
 				body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
 			}
 			Collider2D[] colliders = Colliders();
+			Rect[] bounds = colliders.Select(c => c.Bounds()).ToArray();
+			bool[] moving = colliders.Select(c => c.attachedRigidbody != null).ToArray();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			List<(Collider2D, Collider2D)> began = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Length; i++) {
-				if (colliders[i].attachedRigidbody == null) { continue; }
+				if (!moving[i]) { continue; }
 				for (int j = 0; j < colliders.Length; j++) {
 					Collider2D a = colliders[i], b = colliders[j];
-					if (a.gameObject == b.gameObject || (j < i && b.attachedRigidbody != null) || !a.Bounds().Overlaps(b.Bounds())) { continue; }
+					if (a.gameObject == b.gameObject || (j < i && moving[j]) || !bounds[i].Overlaps(bounds[j])) { continue; }
 					now.Add((a, b));
 					if (!touching.Contains((a, b))) { began.Add((a, b)); }
 				}
