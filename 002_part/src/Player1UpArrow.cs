@@ -24,7 +24,7 @@ public class Player1UpArrow : MonoBehaviour {
 		if(tag == "Player0") {
 			moveComponent = GameRules.PlayerStates[0].Avatar.GetComponent<Move>();
 		} else if(tag == "Player1") {
-		  	moveComponent = GameRules.PlayerStates[1].Avatar.GetComponent<Move>();
+		  	moveComponent = GameRules.PlayerStates[3].Avatar.GetComponent<Move>();
 		}
 		
 		moveComponent.touchInputY = (float) 1;
@@ -35,7 +35,7 @@ public class Player1UpArrow : MonoBehaviour {
 		if(tag == "Player0") {
 			moveComponent = GameRules.PlayerStates[0].Avatar.GetComponent<Move>();
 		} else if(tag == "Player1") {
-			moveComponent = GameRules.PlayerStates[1].Avatar.GetComponent<Move>();
+			moveComponent = GameRules.PlayerStates[3].Avatar.GetComponent<Move>();
 		} 
 		
 		moveComponent.touchInputY = (float) 0;
