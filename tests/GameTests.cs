@@ -13,14 +13,14 @@ using Object = UnityEngine.Object;
 public class GameTests {
 
 	// From the title screen through the countdown to the battle's first frame.
-	static GameRules Battle() {
+	internal static GameRules Battle() {
 		Levels.Start();
 		Application.Run(30.1f);
 		return Object.FindObjectOfType<GameRules>();
 	}
 
 	// The fill and colour of the health bar drawn for the object.
-	static (float fill, Color colour) Bar(GameObject owner) {
+	internal static (float fill, Color colour) Bar(GameObject owner) {
 		float left = Camera.main.WorldToScreenPoint(owner.transform.position).x - 10;
 		int empty = GUI.drawn.FindIndex(d => d.text == string.Empty && d.rect.x == left);
 		return (GUI.drawn[empty + 1].rect.width / GUI.drawn[empty].rect.width, GUI.drawn[empty + 1].color);
