@@ -51,9 +51,10 @@ public static class Program {
 	}
 
 	static void PrintTextsIfChanged() {
-		if (Texts() != shownTexts) {
-			shownTexts = Texts();
-			Console.WriteLine(Now() + " texts: " + shownTexts);
+		string texts = Texts();
+		if (texts != shownTexts) {
+			shownTexts = texts;
+			Console.WriteLine(Now() + " texts: " + texts);
 		}
 	}
 

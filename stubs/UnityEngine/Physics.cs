@@ -12,14 +12,12 @@ namespace UnityEngine {
 		public Vector2 velocity;
 	}
 
-	public class Collider2D : Behaviour {
+	public abstract class Collider2D : Behaviour {
 		public bool isTrigger;
 
 		public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
 
-		internal virtual Rect Bounds() {
-			return new Rect(transform.position.x, transform.position.y, 0, 0);
-		}
+		internal abstract Rect Bounds();
 
 		public bool OverlapPoint(Vector2 point) {
 			return Bounds().Contains(point);
