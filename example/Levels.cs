@@ -61,6 +61,7 @@ public static class Levels {
 		AvatarPrefab.AddComponent<Rigidbody2D>();
 		Box(AvatarPrefab, 0.8f, 0f, false);
 		Move move = AvatarPrefab.AddComponent<Move>();
+		// Standing still, so the first FixedUpdate, before Move's first Update, does not move it.
 		move.DIRECTION = -1;
 		move.joystickXValue = "Horizontal";
 		move.joystickYValue = "Vertical";
@@ -77,7 +78,8 @@ public static class Levels {
 
 		ParticleSystem explosion = Make("Explosion", prefabs).AddComponent<ParticleSystem>();
 
-		// The creature's box is a point, so it enters a block when its centre does.
+		// The creature's box is a speck, so it enters a block when its centre does; a larger box
+		// would enter the next block while its centre is still in this one and be snapped back.
 		CreaturePrefab = Make("Creature", prefabs);
 		CreaturePrefab.tag = "Creature";
 		CreaturePrefab.AddComponent<SpriteRenderer>();
