@@ -147,7 +147,7 @@ public static class Levels {
 		Box(control, 1f, 0f, true);
 	}
 
-	static GameObject Make(string name, GameObject parent) {
+	public static GameObject Make(string name, GameObject parent) {
 		GameObject made = new GameObject(name);
 		made.transform.parent = parent.transform;
 		return made;

@@ -18,12 +18,6 @@ public class ComponentTests {
 		mainCamera.AddComponent<Camera>();
 	}
 
-	static GameObject Child(string name, GameObject parent) {
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
 	// Runs a body into the object: true when its renderer blinked off and is on again 2.5 s later.
 	static bool BlinksWhenHit(GameObject target) {
 		target.AddComponent<BoxCollider2D>();
@@ -106,7 +100,7 @@ public class ComponentTests {
 		Collision collision = puncher.AddComponent<Collision>();
 		GameObject target = new GameObject("Target");
 		target.AddComponent<BoxCollider2D>();
-		Renderer eye = Child("Eye", target).AddComponent<SpriteRenderer>();
+		Renderer eye = Levels.Make("Eye", target).AddComponent<SpriteRenderer>();
 		eye.enabled = false;
 		Application.Frame();
 		Assert.True(eye.enabled);
@@ -128,7 +122,7 @@ public class ComponentTests {
 		EmptyScene();
 		GameObject fighter = new GameObject("Fighter");
 		string[] weapons = { "punchUp", "punchRight", "punchDown", "punchLeft" };
-		GameObject[] punches = weapons.Select(w => Child(w, fighter)).ToArray();
+		GameObject[] punches = weapons.Select(w => Levels.Make(w, fighter)).ToArray();
 		Animator animator = fighter.AddComponent<Animator>();
 		fighter.AddComponent<ControlAnimation>();
 		Assert.All(punches, p => Assert.False(p.activeSelf));
@@ -148,7 +142,7 @@ public class ComponentTests {
 		EmptyScene();
 		GameObject popo = new GameObject("Popo");
 		popo.AddComponent<Rigidbody2D>();
-		GameObject tongue = Child("Tongue", popo);
+		GameObject tongue = Levels.Make("Tongue", popo);
 		PopoActionScript actions = popo.AddComponent<PopoActionScript>();
 		Input.axes["Horizontal"] = 1f;
 		Application.Run(1.1f);

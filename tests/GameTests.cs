@@ -292,18 +292,17 @@ public class GameTests {
 		GameObject avatar = Battle().GetPlayerState(0).Avatar;
 		PlayerBlockManipulator manipulator = avatar.GetComponent<PlayerBlockManipulator>();
 		avatar.GetComponent<Move>().enabled = false;
-		avatar.transform.position = new Vector3(1.5f, 1.5f);
-		avatar.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0.5f);
-		Application.Frame();
-		manipulator.putBlockDown = true;
-		Application.Frame();
+		// Sets the avatar moving from the point for a frame, then places its blocks.
+		void PlaceMovingFrom(Vector3 position, Vector2 velocity) {
+			avatar.transform.position = position;
+			avatar.GetComponent<Rigidbody2D>().velocity = velocity;
+			Application.Frame();
+			manipulator.putBlockDown = true;
+			Application.Frame();
+		}
+		PlaceMovingFrom(new Vector3(1.5f, 1.5f), new Vector2(0, 0.5f));
 		Assert.Equal(GridBlock.BlockState.Base, BlockAt(1, 1).CurrentState);
-
-		avatar.transform.position = new Vector3(5.5f, 5.5f);
-		avatar.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 1);
-		Application.Frame();
-		manipulator.putBlockDown = true;
-		Application.Frame();
+		PlaceMovingFrom(new Vector3(5.5f, 5.5f), new Vector2(1, 1));
 		Assert.Equal(GridBlock.BlockState.MoveUp, BlockAt(5, 5).CurrentState);
 	}
 
