@@ -18,18 +18,23 @@ public class ComponentTests {
 		mainCamera.AddComponent<Camera>();
 	}
 
-	// Runs a body into the object: true when its renderer blinked off and is on again 2.5 s later.
-	static bool BlinksWhenHit(GameObject target) {
+	// Runs a body into the object: how often its renderer turned off in 1.5 s, or -1 when it is not
+	// on again 2.5 s later.
+	static int BlinksWhenHit(GameObject target) {
 		target.AddComponent<BoxCollider2D>();
 		GameObject body = new GameObject("Body");
 		body.transform.position = target.transform.position + new Vector3(2, 0);
 		body.AddComponent<BoxCollider2D>();
 		body.AddComponent<Rigidbody2D>().velocity = new Vector2(-5, 0);
-		bool blinked = false;
-		Application.Run(0.5f, () => blinked |= !target.renderer.enabled);
+		int blinks = 0;
+		bool shown = true;
+		Application.Run(1.5f, () => {
+			blinks += shown && !target.renderer.enabled ? 1 : 0;
+			shown = target.renderer.enabled;
+		});
 		Object.Destroy(body);
 		Application.Run(2.5f);
-		return blinked && target.renderer.enabled;
+		return target.renderer.enabled ? blinks : -1;
 	}
 
 	[Fact]
@@ -66,7 +71,8 @@ public class ComponentTests {
 			Assert.Equal(fill, GameTests.Bar(hero).fill, 3);
 			Assert.Equal(colour, GameTests.Bar(hero).colour);
 		}
-		Assert.True(BlinksWhenHit(hero));
+		// One hit blinks it off every 0.2 s for a second.
+		Assert.Equal(5, BlinksWhenHit(hero));
 
 		// At 5: -10 starts the dying blink, +7 does not destroy, a later drop to -3 does.
 		health.AdjustCurrentHealth(-10f);
@@ -88,7 +94,8 @@ public class ComponentTests {
 		hero.AddComponent<player>();
 		Application.Frame();
 		Assert.Equal(new Vector3(1, 2, 0), hero.transform.position);
-		Assert.True(BlinksWhenHit(hero));
+		// One hit blinks it off every 0.2 s for a second.
+		Assert.Equal(5, BlinksWhenHit(hero));
 	}
 
 	[Fact]

@@ -18,6 +18,8 @@ public class PlayerHealth : MonoBehaviour {
 	/// </summary>
 	private bool playerDead = false;
 	private bool gotHit = false;
+	// Set while Blink runs, so that one hit starts one blink.
+	private bool blinking = false;
 	
     private float curHealth;//The actual current value of the health
     private float maxHealth;//The maximum value that the health bar can be
@@ -65,12 +67,13 @@ public class PlayerHealth : MonoBehaviour {
     void Update () {
         CalculateHealthBarLocation ();
 
-		if(gotHit) {
+		if(gotHit && !blinking) {
 			StartCoroutine(Blink(1f));
 		}
     }
 	
 	IEnumerator Blink(float waitTime) {
+		blinking = true;
         float endTime = Time.time + waitTime;
         // Alternates hidden and shown every 0.1 s until waitTime passes, then forces the renderer
         // back on in case the loop ended while it was hidden.
@@ -86,6 +89,7 @@ public class PlayerHealth : MonoBehaviour {
 		}
 		// gotHit is cleared only after the blink window ends.
 		gotHit = false;
+		blinking = false;
     }
 	
 	void OnCollisionEnter2D(Collision2D obj) {

@@ -5,6 +5,7 @@ public class player : MonoBehaviour {
 
 	// Flags
 	bool gotHit;
+	bool blinking;//set while Blink runs, so that one hit starts one blink
 
 	// Use this for initialization
 	void Start () {
@@ -14,12 +15,13 @@ public class player : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (gotHit == true)//if the charactor has been hit, make it blink.
+		if (gotHit == true && blinking == false)//if the charactor has been hit, make it blink.
 		{
 			StartCoroutine(Blink(1.0f));
 		}
 	}
 	IEnumerator Blink(float waitTime){
+		blinking = true;
 		float endTime = Time.time + waitTime;
 		while (Time.time < endTime) {
 			renderer.enabled = false;
@@ -30,6 +32,7 @@ public class player : MonoBehaviour {
 		if (renderer.enabled == false) {
 			renderer.enabled = true;}
 		gotHit = false;
+		blinking = false;
 	}
 	void OnCollisionEnter2D(Collision2D obj){
 		gotHit = true;
