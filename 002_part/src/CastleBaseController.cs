@@ -140,6 +140,7 @@ public class CastleBaseController : MonoBehaviour {
 			fullHealth.SetPixel(0,0,Color.green);
 			fullHealth.Apply();
 
+			Destroy(m_fullHealthStyle.normal.background);
 			m_fullHealthStyle.normal.background = fullHealth;
 		}else if( m_curHealthPercent <= 0.5f && m_curHealthPercent > 0.25f)
 		{
@@ -147,6 +148,7 @@ public class CastleBaseController : MonoBehaviour {
 			halfPercent.SetPixel(0,0,Color.yellow);
 			halfPercent.Apply();
 
+			Destroy(m_fullHealthStyle.normal.background);
 			m_fullHealthStyle.normal.background = halfPercent;
 		}else if (m_curHealthPercent <= 0.25f && m_curHealthPercent > 0.0f)
 		{
@@ -154,6 +156,7 @@ public class CastleBaseController : MonoBehaviour {
 			quartPercent.SetPixel(0,0,Color.red);
 			quartPercent.Apply();
 			
+			Destroy(m_fullHealthStyle.normal.background);
 			m_fullHealthStyle.normal.background = quartPercent;
 		}
 		m_CurHealthRect = new Rect(	0, 

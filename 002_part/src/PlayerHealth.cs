@@ -202,6 +202,7 @@ public class PlayerHealth : MonoBehaviour {
             Texture2D background=new Texture2D(1,1);
             background.SetPixel(0,0,Color.green);
             background.Apply();
+            Destroy(m_fullHealthStyle.normal.background);
             m_fullHealthStyle.normal.background = background;
 		}
         else if (m_curHealthPercent <= 0.5 && m_curHealthPercent > 0.25)
@@ -209,6 +210,7 @@ public class PlayerHealth : MonoBehaviour {
             Texture2D background=new Texture2D(1,1);
             background.SetPixel(0,0,Color.yellow);
             background.Apply();
+            Destroy(m_fullHealthStyle.normal.background);
             m_fullHealthStyle.normal.background = background;
 		}
         else if (m_curHealthPercent <= 0.25 && m_curHealthPercent > 0)
@@ -217,6 +219,7 @@ public class PlayerHealth : MonoBehaviour {
             Texture2D background=new Texture2D(1,1);
             background.SetPixel(0,0,Color.red);
             background.Apply();
+            Destroy(m_fullHealthStyle.normal.background);
             m_fullHealthStyle.normal.background = background;
         }
  
