@@ -125,7 +125,7 @@ public class ComponentTests {
 	}
 
 	[Fact]
-	public void PunchesStartHiddenAndEachChangeOfDirectionFiresItsTriggerOnceAndShowsItsWeapon() {
+	public void PunchesStartHiddenAndEachChangeOfDirectionFiresItsTriggerOnceAndShowsOnlyItsWeapon() {
 		EmptyScene();
 		GameObject fighter = new GameObject("Fighter");
 		string[] weapons = { "punchUp", "punchRight", "punchDown", "punchLeft" };
@@ -140,8 +140,8 @@ public class ComponentTests {
 			Input.axes["Vertical"] = v;
 			Application.Run(0.1f);
 		}
-		Assert.Equal(new[] { "Right", "Up", "Left", "Down" }, animator.triggers);
-		Assert.All(punches, p => Assert.True(p.activeSelf));
+		Assert.Equal(new[] { "Right", "Up", "Left", "Down", "Up" }, animator.triggers);
+		Assert.Equal(new[] { true, false, false, false }, punches.Select(p => p.activeSelf));
 	}
 
 	[Fact]

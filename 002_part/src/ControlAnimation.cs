@@ -24,10 +24,11 @@ public class ControlAnimation : MonoBehaviour {
 	}
 
 	/**
-	Sets one weapon to visible. Name of Weapon is passed in as param inside weaponName.
+	Sets one weapon to visible and the others to invisible. Name of Weapon is passed in as param inside weaponName.
 	Possible Params are described in "weapons" variable in this class.
 	**/
 	void EnableWeapon(string weaponName){
+		DisableAllWeapons ();
 		GameObject weaponGameObject = Search(transform, weaponName).gameObject;
 		weaponGameObject.SetActive(true);
 	}
@@ -41,7 +42,8 @@ public class ControlAnimation : MonoBehaviour {
 	void Update () {
 		float h = Input.GetAxis ("Horizontal");
         float v = Input.GetAxis("Vertical");
-		if (h < -0.1) {
+		// Left, or up / down with no horizontal input.
+		if (h < -0.1 || (h <= 0.1 && Mathf.Abs(v) > 0.1)) {
 			if(Mathf.Abs(v) > Mathf.Abs(h)){
 				if(v > 0) {
 					if(direction != 0){
