@@ -34,7 +34,7 @@ public class Move : MonoBehaviour {
 			//the mtan sprite is flipped horizontally only
 			if(x > 0f) {
 				transform.localScale = new Vector3(1, 1, 1);
-			} else {
+			} else if(x < 0f) {
 				transform.localScale = new Vector3(-1, 1, 1);
 			}
 			
