@@ -18,8 +18,8 @@ public class ComponentTests {
 		mainCamera.AddComponent<Camera>();
 	}
 
-	// Runs a body into the object: how often its renderer turned off in 1.5 s, or -1 when it is not
-	// on again 2.5 s later.
+	// Runs a body into the object: how often its renderer turned off in 1.5 s. It must be on again
+	// 2.5 s later.
 	static int BlinksWhenHit(GameObject target) {
 		target.AddComponent<BoxCollider2D>();
 		GameObject body = new GameObject("Body");
@@ -34,7 +34,8 @@ public class ComponentTests {
 		});
 		Object.Destroy(body);
 		Application.Run(2.5f);
-		return target.renderer.enabled ? blinks : -1;
+		Assert.True(target.renderer.enabled);
+		return blinks;
 	}
 
 	[Fact]
