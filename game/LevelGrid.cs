@@ -50,7 +50,7 @@ public class LevelGrid : MonoBehaviour {
 		
 		// Centres the camera on the grid while keeping its own z: with 20 by 12 blocks it moves to
 		// (10, 6).
-		MainCamera.transform.position = new Vector3((float)NumBlocksWide / 2f, (float)NumBlocksTall / 2f, MainCamera.transform.position.z);
+		MainCamera.transform.position = new Vector3(NumBlocksWide / 2f, NumBlocksTall / 2f, MainCamera.transform.position.z);
 		
 		GameRules = FindObjectOfType<GameRules>();
 		

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-[global::System.Serializable]
+[Serializable]
 public class PlayAdController : MonoBehaviour
 {
 	[NonSerialized]

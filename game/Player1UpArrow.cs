@@ -27,7 +27,7 @@ public class Player1UpArrow : MonoBehaviour {
 		  	moveComponent = GameRules.PlayerStates[3].Avatar.GetComponent<Move>();
 		}
 		
-		moveComponent.touchInputY = (float) 1;
+		moveComponent.touchInputY = 1f;
 	}
 	 
 	void OnMouseExit() {
@@ -38,6 +38,6 @@ public class Player1UpArrow : MonoBehaviour {
 			moveComponent = GameRules.PlayerStates[3].Avatar.GetComponent<Move>();
 		} 
 		
-		moveComponent.touchInputY = (float) 0;
+		moveComponent.touchInputY = 0f;
 	}
 }

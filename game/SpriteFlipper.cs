@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-[global::System.Serializable]
+[Serializable]
 public class SpriteFlipper : MonoBehaviour
 {
 	public virtual void Start()
@@ -14,7 +14,7 @@ public class SpriteFlipper : MonoBehaviour
 
 	public virtual void Flipit()
 	{
-		this.transform.localScale = new Vector3((float)(-1), (float)1, (float)1);
+		this.transform.localScale = new Vector3(-1, 1, 1);
 	}
 
 	public virtual void Main()
