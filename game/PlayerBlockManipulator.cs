@@ -64,10 +64,10 @@ public class PlayerBlockManipulator : MonoBehaviour {
 		
 		// Allocate new memory for placementSelectors array
 		int newSize = placementSelectors.Length + 1;
-		GameObject[] tempPlacementsSelecots = new GameObject[newSize];
-		placementSelectors.CopyTo(tempPlacementsSelecots, 0);
+		GameObject[] tempPlacementSelectors = new GameObject[newSize];
+		placementSelectors.CopyTo(tempPlacementSelectors, 0);
 		
-		placementSelectors = tempPlacementsSelecots;
+		placementSelectors = tempPlacementSelectors;
 		
 		
 		// Spawn new GameObject to be our block selector

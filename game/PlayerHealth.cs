@@ -103,10 +103,10 @@ public class PlayerHealth : MonoBehaviour {
     {
         Vector3 loc = Camera.main.WorldToScreenPoint (this.gameObject.transform.position);
         // The bar width is the on-screen distance of two world units to the right, plus 20 pixels.
-        Vector3 sizee = Camera.main.WorldToScreenPoint (new Vector3(this.gameObject.transform.position.x + 2, this.gameObject.transform.position.y, this.gameObject.transform.position.z));
+        Vector3 rightLoc = Camera.main.WorldToScreenPoint (new Vector3(this.gameObject.transform.position.x + 2, this.gameObject.transform.position.y, this.gameObject.transform.position.z));
 
 
-        m_HealthBarSize.x = (sizee - loc).x+20;
+        m_HealthBarSize.x = (rightLoc - loc).x+20;
  
         // GUI y runs down from the top while screen points run up, hence Screen.height - loc.y.
         // The bar is then raised by its own height plus 180 pixels and shifted 10 pixels left.
