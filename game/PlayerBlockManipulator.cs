@@ -26,7 +26,7 @@ public class PlayerBlockManipulator : MonoBehaviour {
 		
 		GameRules gameRules = FindObjectOfType<GameRules>();
 		int playerNumber = gameRules.GetPlayerIndexOfAvatar(gameObject);
-		if (playerNumber != -1) {
+		if (playerNumber != GameRules.INVALID_PLAYER_ID) {
 			
 			Vector3 defaultPlayerBlockDirection = new Vector3(1 ,0, 0);
 			

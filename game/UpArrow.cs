@@ -15,11 +15,11 @@ public class UpArrow : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         for (int i = 0; i < Input.touchCount; i++) {
-            int player1LayerMask = LayerMask.NameToLayer("UserControls");
+            int userControlsLayer = LayerMask.NameToLayer("UserControls");
             Camera mainCamera = Camera.main;
             Vector3 touchPos = mainCamera.ScreenToWorldPoint(Input.GetTouch(i).position);
             RaycastHit2D hit = Physics2D.Raycast(touchPos, Vector2.zero, 100f);
-            if (hit && hit.transform.gameObject.layer == 14) {
+            if (hit && hit.transform.gameObject.layer == userControlsLayer) {
                 //P0
                 if (hit.transform.gameObject.tag == "Player0" && hit.transform.gameObject.name == "arrowright") {
                     GameRules.PlayerStates[0].Avatar.GetComponent<Move>().touchInputX = 1f;
