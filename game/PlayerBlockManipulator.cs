@@ -114,11 +114,11 @@ public class PlayerBlockManipulator : MonoBehaviour {
 		LevelGrid levelGrid = FindObjectOfType<LevelGrid>();
 		
 		foreach (GameObject placementSelector in placementSelectors) {
-			GameObject outBlockSelector = levelGrid.GetBlockAtPosition((int)placementSelector.transform.position.x, (int)placementSelector.transform.position.y);
+			GameObject blockObject = levelGrid.GetBlockAtPosition((int)placementSelector.transform.position.x, (int)placementSelector.transform.position.y);
 
-			if (outBlockSelector == null) continue;
+			if (blockObject == null) continue;
 			
-			GridBlock blockState = outBlockSelector.GetComponent<GridBlock>();
+			GridBlock blockState = blockObject.GetComponent<GridBlock>();
 			if (blockState == null) continue;
 			
 			
