@@ -206,12 +206,3 @@ namespace UnityEngine {
 		}
 	}
 }
-
-/*
- * Stand-in for the Unity engine: UpArrow names Unity's social-platform namespace but uses nothing
- * in it.
- */
-namespace UnityEngine.SocialPlatforms {
-	internal static class Unused {
-	}
-}
